@@ -1,0 +1,31 @@
+using UnityEngine;
+using Steamworks;
+
+
+public class SteamAchievementPlatform : BaseAchievementPlatform
+{
+    public override void Initialize()
+    {
+        Debug.Log("Steam achievements: awarded through SteamUserStats");
+    }
+
+    public override void AwardAchievement(int iAchIndex, float progressPercent)
+    {
+        string achievementName = GetAchievementName(iAchIndex);
+        if (progressPercent < 100.0f)
+        {
+            Debug.Log("Achievement " + achievementName + " at " + progressPercent + "%, not unlocked yet");
+            return;
+        }
+
+        if (SteamUserStats.SetAchievement(achievementName))
+        {
+            SteamUserStats.StoreStats();
+            Debug.Log("Steam achievement awarded: " + achievementName);
+        }
+        else
+        {
+            Debug.LogError("Steam could not set achievement " + achievementName);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+public enum eFadeType
+{
+	None,
+	FadeToBlack,
+	FadeFromBlack
+}

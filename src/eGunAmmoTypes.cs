@@ -1,0 +1,8 @@
+public enum eGunAmmoTypes
+{
+	PistolBullets,
+	RifleBullets,
+	ShotgunShells,
+	SilencedDarts,
+	TranqDarts
+}

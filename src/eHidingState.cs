@@ -1,0 +1,7 @@
+public enum eHidingState
+{
+	NotHiding,
+	StartHide,
+	Hidden,
+	StartUnhide
+}

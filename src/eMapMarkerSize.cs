@@ -1,0 +1,5 @@
+public enum eMapMarkerSize
+{
+	small,
+	big
+}

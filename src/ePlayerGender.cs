@@ -1,0 +1,5 @@
+public enum ePlayerGender
+{
+	Male,
+	Female
+}

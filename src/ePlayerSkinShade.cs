@@ -1,0 +1,6 @@
+public enum ePlayerSkinShade
+{
+	Light,
+	Medium,
+	Dark
+}

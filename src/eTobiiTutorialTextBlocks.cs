@@ -1,0 +1,8 @@
+public enum eTobiiTutorialTextBlocks
+{
+	ExtendedView,
+	RevealBuilding,
+	Highlight,
+	SightCones,
+	Aim
+}

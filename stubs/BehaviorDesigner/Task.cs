@@ -1,0 +1,66 @@
+// Stand-in for Behavior Designer's Task, its TaskStatus and task attributes (not the real library): a node of a BehaviorTree.
+using System;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks
+{
+	public enum TaskStatus
+	{
+		Inactive,
+		Failure,
+		Success,
+		Running
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class TaskCategoryAttribute : Attribute
+	{
+		public readonly string m_category;
+
+		public TaskCategoryAttribute(string category)
+		{
+			m_category = category;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class TaskDescriptionAttribute : Attribute
+	{
+		public readonly string m_description;
+
+		public TaskDescriptionAttribute(string description)
+		{
+			m_description = description;
+		}
+	}
+
+	public abstract class Task
+	{
+		// The tree that runs this task; set before OnAwake.
+		public BehaviorTree Owner;
+
+		public virtual void OnAwake() {}
+		public virtual void OnStart() {}
+		public virtual TaskStatus OnUpdate()
+		{
+			return TaskStatus.Success;
+		}
+		public virtual void OnEnd() {}
+		public virtual void OnReset() {}
+		public virtual void OnDrawGizmos() {}
+
+		// Looks on the GameObject that holds the owning tree.
+		protected T GetComponent<T>()
+		{
+			return Owner.GetComponent<T>();
+		}
+	}
+
+	public abstract class Action : Task
+	{
+	}
+
+	public abstract class Conditional : Task
+	{
+	}
+}

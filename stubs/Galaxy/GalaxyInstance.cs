@@ -1,0 +1,64 @@
+// Stand-in for the GOG Galaxy client's GalaxyInstance and its stats interface (not the real client): not initialized until something calls Init.
+using System;
+using System.Collections.Generic;
+
+namespace Galaxy.Api
+{
+	public static class GalaxyInstance
+	{
+		private static bool mv_initialized;
+		private static IStats mv_stats = new IStats();
+
+		public static void Init()
+		{
+			mv_initialized = true;
+		}
+
+		public static void Shutdown()
+		{
+			mv_initialized = false;
+		}
+
+		public static bool IsInitialized()
+		{
+			return mv_initialized;
+		}
+
+		public static IStats Stats()
+		{
+			return mv_stats;
+		}
+	}
+
+	public class IStats
+	{
+		// Achievement name to unlock time (seconds since 1970).
+		private Dictionary<string, uint> mv_unlockedAchievements = new Dictionary<string, uint>();
+		private HashSet<string> mv_storedAchievements = new HashSet<string>();
+
+		public void SetAchievement(string name)
+		{
+			if (!mv_unlockedAchievements.ContainsKey(name))
+			{
+				mv_unlockedAchievements[name] = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			}
+		}
+
+		public void GetAchievement(string name, ref bool unlocked, ref uint unlockTime)
+		{
+			unlocked = mv_unlockedAchievements.TryGetValue(name, out unlockTime);
+		}
+
+		// Sends the unlocked achievements to the (stand-in) Galaxy server.
+		public void StoreStatsAndAchievements()
+		{
+			mv_storedAchievements.UnionWith(mv_unlockedAchievements.Keys);
+		}
+
+		// Host side: whether the achievement has reached the server through StoreStatsAndAchievements.
+		public bool IsStored(string name)
+		{
+			return mv_storedAchievements.Contains(name);
+		}
+	}
+}

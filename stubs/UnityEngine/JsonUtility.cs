@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine's JsonUtility (not the real engine): System.Text.Json over public fields only, as the engine's serializer does.
+using System;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
+
+namespace UnityEngine
+{
+	public static class JsonUtility
+	{
+		static readonly JsonSerializerOptions mv_options = new JsonSerializerOptions
+		{
+			IncludeFields = true,
+			NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
+			TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { FieldsOnly } }
+		};
+
+		static void FieldsOnly(JsonTypeInfo typeInfo)
+		{
+			if (typeInfo.Kind != JsonTypeInfoKind.Object)
+			{
+				return;
+			}
+			for (int i = typeInfo.Properties.Count - 1; i >= 0; i--)
+			{
+				if (!(typeInfo.Properties[i].AttributeProvider is FieldInfo))
+				{
+					typeInfo.Properties.RemoveAt(i);
+				}
+			}
+		}
+
+		public static string ToJson(object obj, bool prettyPrint = false)
+		{
+			if (obj == null)
+			{
+				return "";
+			}
+			JsonSerializerOptions options = mv_options;
+			if (prettyPrint)
+			{
+				options = new JsonSerializerOptions(mv_options) { WriteIndented = true };
+			}
+			return JsonSerializer.Serialize(obj, obj.GetType(), options);
+		}
+
+		public static T FromJson<T>(string json)
+		{
+			return JsonSerializer.Deserialize<T>(json, mv_options);
+		}
+
+		public static object FromJson(string json, Type type)
+		{
+			return JsonSerializer.Deserialize(json, type, mv_options);
+		}
+	}
+}
