@@ -37,6 +37,8 @@ public class BasicDialogBox : MonoBehaviour
       m_gameInput = GameInput.GetGameInput();
       GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
       m_savedSettings = gameController.GetComponent<SavedSettings>();
+      OKClicked += CloseWindow;
+      CancelClicked += CloseWindow;
     }
 
     private void Start()

@@ -111,7 +111,7 @@ public class SaveMetaData
           = new KeyValuePair<string, string>(SaveMetaData.PLAYERGENDER_KEY, genderString);
       m_metaData.Add(scenarioPair);
       
-      string skinShadeString = ((int)playerSetup.mv_gender).ToString();
+      string skinShadeString = ((int)playerSetup.mv_skinShade).ToString();
       KeyValuePair<string, string> skinShadePair
           = new KeyValuePair<string, string>(SaveMetaData.PLAYERSKINSHADE_KEY, skinShadeString);
       m_metaData.Add(skinShadePair);

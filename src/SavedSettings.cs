@@ -221,6 +221,7 @@ public class SavedSettings : MonoBehaviour {
             // Loading finishes through this callback, which then calls LoadSettings. The handler
             // is removed in OnDestroy.
             PPPlayerPrefs.singleton.d_PlayerPrefsLoaded += OnPrefsLoaded;
+            SaveLoad.singleton.d_DeleteCorruptPrefsSucceeded += OnPrefsDeleted;
             PPPlayerPrefs.singleton.Load();
         }
     }
@@ -503,8 +504,7 @@ public class SavedSettings : MonoBehaviour {
         ///version one controls for old versions of the game
         if (settingsVersion >= 1) {
             m_tutorialTextOn = ( PPPlayerPrefs.singleton.GetInt(m_tutorialTextOnString) == 1 ) ? true : false;            
-            // The master volume is applied through the music manager, not stored in
-            // m_masterVolume.
+            // The master volume is applied and stored in m_masterVolume through the music manager.
             m_musicManager.SetMasterVolume( PPPlayerPrefs.singleton.GetFloat(m_masterVolumeString ) );
         } //end version 1
 

@@ -12,6 +12,12 @@ namespace InControl
 			mv_playerActionSets.Add(actionSet);
 		}
 
+		// Called when the engine unloads the scene: the scene's action sets go with it.
+		public static void Reset()
+		{
+			mv_playerActionSets.Clear();
+		}
+
 		// Called by the engine's frame loop before the scripts update, so WasPressed/WasReleased hold for that one frame.
 		public static void Update()
 		{

@@ -108,16 +108,12 @@ namespace UnityEngine
 			}
 		}
 
-		// Drops every object (no messages; old references compare equal to null) and clears time, input, logs and gizmo lines.
+		// Unloads the scene: destroys every object (OnDestroy, as a scene change does) and clears time, input, logs and gizmo lines.
 		public static void Reset()
 		{
-			foreach (GameObject go in mv_objects)
+			foreach (GameObject go in mv_objects.ToArray())
 			{
-				go.mv_destroyed = true;
-				foreach (Component component in go.mv_components)
-				{
-					component.mv_destroyed = true;
-				}
+				DestroyNow(go);
 			}
 			mv_objects.Clear();
 			mv_pendingDestroys.Clear();
@@ -131,6 +127,7 @@ namespace UnityEngine
 			Gizmos.color = Color.white;
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			QualitySettings.vSyncCount = 1;
+			InControl.InputManager.Reset();
 			Tobii.Gaming.TobiiAPI.DetachTracker();
 			Galaxy.Api.GalaxyInstance.Shutdown();
 		}
