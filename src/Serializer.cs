@@ -114,7 +114,7 @@ public class Serializer
         Debug.LogError(e);
         if (m_debugList != null)
         {
-          m_debugList.Add(serializedData.GetType().Name + " FAILED: bytes=" + ShowBytesAsString(byteStream.GetBuffer()) + "\nException: " + e);
+          m_debugList.Add(serializedData.GetType().Name + " FAILED: bytes=" + ShowBytesAsString((byte[])(object)serializedData) + "\nException: " + e);
         }
       }
     }
