@@ -397,7 +397,7 @@ namespace BehaviorDesigner.Samples
 					
 					m_voiceManager.SpecialLineOfDialogPlayed();
 					}
-				else if (mv_myDialogLinesInPlayOrder.Count > 0)
+				else if (mv_myDialogLinesInPlayOrder.Count > 0 && CurrentVoice() < mv_myDialogLinesInPlayOrder.Count)
 					{
 					float delayDuringNextVoice = RandomPP.Range(m_delayBtwnCoreDlgMin, m_delayBtwnCoreDlgMax)*delayModifier;
 
@@ -411,8 +411,8 @@ namespace BehaviorDesigner.Samples
 								}
 							}
 						
-					// Reads the index before incrementing, so it must already be in range; the
-					// wrap at the top of the update keeps it there.
+					// Reads the index before incrementing; an index that repeat avoidance left past
+					// the end waits for the wrap at the top of the next update.
 					PlayVoice(mv_myDialogLinesInPlayOrder[CurrentVoice()], delayDuringNextVoice);
 					
 					// Increment our line:
