@@ -44,11 +44,6 @@ namespace Galaxy.Api
 			}
 		}
 
-		public void GetAchievement(string name, ref bool unlocked, ref uint unlockTime)
-		{
-			unlocked = mv_unlockedAchievements.TryGetValue(name, out unlockTime);
-		}
-
 		// Sends the unlocked achievements to the (stand-in) Galaxy server.
 		public void StoreStatsAndAchievements()
 		{

@@ -14,12 +14,6 @@ namespace Steamworks
 			return true;
 		}
 
-		public static bool GetAchievement(string name, out bool achieved)
-		{
-			achieved = mv_unlockedAchievements.Contains(name);
-			return true;
-		}
-
 		// Sends the unlocked achievements to the (stand-in) server.
 		public static bool StoreStats()
 		{

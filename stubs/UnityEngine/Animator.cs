@@ -111,16 +111,6 @@ namespace UnityEngine
 			mv_layerWeights[layerIndex] = weight;
 		}
 
-		public float GetLayerWeight(int layerIndex)
-		{
-			float weight;
-			if (mv_layerWeights.TryGetValue(layerIndex, out weight))
-			{
-				return weight;
-			}
-			return (layerIndex == 0) ? 1f : 0f;
-		}
-
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { mv_ikPositions[goal] = goalPosition; }
 		public Vector3 GetIKPosition(AvatarIKGoal goal) { Vector3 p; mv_ikPositions.TryGetValue(goal, out p); return p; }
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { mv_ikPositionWeights[goal] = value; }

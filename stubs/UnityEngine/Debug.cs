@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write("", message, false); }
-		public static void LogWarning(object message) { Write("Warning: ", message, false); }
 		public static void LogError(object message) { Write("Error: ", message, true); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception, true); }
 

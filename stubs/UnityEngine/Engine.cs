@@ -10,8 +10,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
-		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 
@@ -20,8 +18,6 @@ namespace UnityEngine
 			time = 0f;
 			deltaTime = 0f;
 			unscaledTime = 0f;
-			unscaledDeltaTime = 0f;
-			frameCount = 0;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
 		}

@@ -21,8 +21,6 @@ namespace UnityEngine
 		// Update, OnAnimatorIK(0) beside each Animator, then the frame's Destroys.
 		public static void Step()
 		{
-			Time.frameCount++;
-			Time.unscaledDeltaTime = frameTime;
 			Time.unscaledTime += frameTime;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;

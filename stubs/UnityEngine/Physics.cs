@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public float mass = 1f;
-		public bool useGravity = true;
 		[NonSerialized] Vector3 mv_velocity;
 		[NonSerialized] Vector3 mv_force;
 
@@ -46,11 +45,7 @@ namespace UnityEngine
 		// One physics step: forces and gravity change the velocity, the velocity moves the body.
 		internal void Simulate(float dt)
 		{
-			Vector3 acceleration = mv_force / mass;
-			if (useGravity)
-			{
-				acceleration += Physics.gravity;
-			}
+			Vector3 acceleration = (mv_force / mass) + Physics.gravity;
 			mv_velocity += acceleration * dt;
 			transform.position += mv_velocity * dt;
 			// The level's ground: nothing sinks below y = 0.

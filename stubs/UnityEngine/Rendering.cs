@@ -55,17 +55,16 @@ namespace UnityEngine
 	{
 		// Set by the host (no camera culling here).
 		public bool isVisible = true;
-		public Material sharedMaterial;
 		[NonSerialized] Material mv_material;
 
-		// This renderer's own copy of the shared material, made on first use.
+		// This renderer's own material, made on first use.
 		public Material material
 		{
 			get
 			{
 				if (mv_material == null)
 				{
-					mv_material = (sharedMaterial != null) ? new Material(sharedMaterial) : new Material();
+					mv_material = new Material();
 				}
 				return mv_material;
 			}
@@ -80,12 +79,6 @@ namespace UnityEngine
 		public Material()
 		{
 			mv_name = "Default-Material";
-		}
-
-		public Material(Material source)
-		{
-			mv_name = source.name;
-			color = source.color;
 		}
 	}
 

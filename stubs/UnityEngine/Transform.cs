@@ -11,18 +11,6 @@ namespace UnityEngine
 		[NonSerialized] internal Transform mv_parent;
 		[NonSerialized] internal List<Transform> mv_children = new List<Transform>();
 
-		public Vector3 localPosition
-		{
-			get { return mv_localPosition; }
-			set { mv_localPosition = value; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return mv_localRotation; }
-			set { mv_localRotation = value; }
-		}
-
 		public Vector3 position
 		{
 			get { return (mv_parent == null) ? mv_localPosition : (mv_parent.rotation * mv_localPosition) + mv_parent.position; }
