@@ -3,7 +3,7 @@ public abstract class BaseAchievementPlatform
 {
     public abstract void Initialize();
 
-    /// progressPercent: how far the achievement is done; it unlocks at 100
+    /// SavedSettings reports every award at 100 percent progress
     public abstract void AwardAchievement(int iAchIndex, float progressPercent);
 
     /// the achievement's API name on the platform

@@ -15,12 +15,6 @@ public class GOGAchievementPlatform : BaseAchievementPlatform
     public override void AwardAchievement(int iAchIndex, float progressPercent)
     {
         string achievementName = GetAchievementName(iAchIndex);
-        if (progressPercent < 100.0f)
-        {
-            Debug.Log("Achievement " + achievementName + " at " + progressPercent + "%, not unlocked yet");
-            return;
-        }
-
         GalaxyInstance.Stats().SetAchievement(achievementName);
         GalaxyInstance.Stats().StoreStatsAndAchievements();
         Debug.Log("GOG achievement awarded: " + achievementName);

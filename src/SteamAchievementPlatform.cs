@@ -12,12 +12,6 @@ public class SteamAchievementPlatform : BaseAchievementPlatform
     public override void AwardAchievement(int iAchIndex, float progressPercent)
     {
         string achievementName = GetAchievementName(iAchIndex);
-        if (progressPercent < 100.0f)
-        {
-            Debug.Log("Achievement " + achievementName + " at " + progressPercent + "%, not unlocked yet");
-            return;
-        }
-
         if (SteamUserStats.SetAchievement(achievementName))
         {
             SteamUserStats.StoreStats();
