@@ -80,12 +80,7 @@ public class PPPlayerPrefs
 
   public int GetInt(string key, int defaultValue = 0)
   {
-    object value;
-    if (mv_prefs.TryGetValue(key, out value))
-    {
-      return (int)value;
-    }
-    return defaultValue;
+    return Get(key, defaultValue);
   }
 
 
@@ -97,12 +92,7 @@ public class PPPlayerPrefs
 
   public float GetFloat(string key, float defaultValue = 0f)
   {
-    object value;
-    if (mv_prefs.TryGetValue(key, out value))
-    {
-      return (float)value;
-    }
-    return defaultValue;
+    return Get(key, defaultValue);
   }
 
 
@@ -114,10 +104,17 @@ public class PPPlayerPrefs
 
   public string GetString(string key, string defaultValue)
   {
+    return Get(key, defaultValue);
+  }
+
+
+  // the stored value, or the default for a missing key
+  private T Get<T>(string key, T defaultValue)
+  {
     object value;
     if (mv_prefs.TryGetValue(key, out value))
     {
-      return (string)value;
+      return (T)value;
     }
     return defaultValue;
   }
