@@ -354,6 +354,7 @@ public class VoiceTests : SceneTest
 
 	[Theory]
 	[InlineData("all", "A B", true)]
+	[InlineData("conv", "A B", true)]
 	[InlineData("one", "A", true)]
 	[InlineData("lifetime", "", false)]
 	public void PlayVoiceLines_EndWhenAllPlayed_OneLineOnly_Lifetime(string mode, string expected, bool spoke)
@@ -362,6 +363,7 @@ public class VoiceTests : SceneTest
 		voice.m_concludingDialog = Clips("End");
 		voice.m_triggerScriptOnEnd = true;
 		voice.m_endWhenAllDialogPlayed = mode == "all";
+		voice.m_changeConvStateWhenAllDialogPlayed = mode == "conv";
 		voice.m_playOneLineOnly = mode == "one";
 		if (mode == "lifetime")
 		{

@@ -371,7 +371,7 @@ namespace BehaviorDesigner.Samples
 						return TaskStatus.Success;
 						}
 					}
-				else if (m_endWhenAllDialogPlayed)
+				else if (m_endWhenAllDialogPlayed || m_changeConvStateWhenAllDialogPlayed)
 					{
 					if (mv_allDialogPlayedWeShouldExit)
 						{
