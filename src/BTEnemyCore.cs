@@ -135,6 +135,7 @@ public class BTEnemyCore : MonoBehaviour
 	{
 		mv_carriedByPlayer = true;
 		StopDialog();
+		GetComponent<BTEnemySight>().enabled = false;	// the carried body is out of the world until dropped
 	}
 
 	/// <summary>
@@ -144,6 +145,7 @@ public class BTEnemyCore : MonoBehaviour
 	public void PlayerDrop(float subdueMultiplier)
 	{
 		mv_carriedByPlayer = false;
+		GetComponent<BTEnemySight>().enabled = true;
 		if (!mv_isDead)
 		{
 			mv_unconsciousUntil = m_clock.time + m_unconsciousDuration * subdueMultiplier;

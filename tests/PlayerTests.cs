@@ -289,6 +289,24 @@ public class PlayerTests : SceneTest
 		Assert.False(paVoice.PAVoiceOffTimerActive());
 	}
 
+	// Job 18: a carried or stashed body's own sight is off at its pickup spot; dropped, it cuts the PA where it lies.
+	[Fact]
+	public void CarryBody_OutOfTheWorldUntilDropped()
+	{
+		npcSight.m_turnOffPAWhenNear = true;
+		Player.position = npc.transform.position;
+		Step();
+		playerMovement.PickupBody(npcCore);
+		playerMovement.RemoveCarriedBody();
+		Run(200);
+		Assert.False(paVoice.PAVoiceOffTimerActive());
+		playerMovement.RetrieveStashedBody(npcCore);
+		Player.position = new Vector3(30f, 0f, 30f);
+		playerMovement.DropBody();
+		Run(200);
+		Assert.True(paVoice.PAVoiceOffTimerActive());
+	}
+
 	// Job 18 error path: an NPC without colours is carried with an error.
 	[Fact]
 	public void CarryBody_NPCWithoutColoursLogsError()
