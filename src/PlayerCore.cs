@@ -55,10 +55,17 @@ public class PlayerCore : MonoBehaviour
 	private PPClock m_clock;
 	private GameInput m_gameInput;
 	private AudioSource m_audioSource;
+	private TobiiManager m_tobiiManager;
+	private Camera m_cameraMain;
+	private CameraMovement m_cameraMovement;
 
 	void Awake()
 	{
-		m_clock = GameObject.FindGameObjectWithTag("CentralSystems").GetComponent<PPClock>();
+		GameObject centralSystems = GameObject.FindGameObjectWithTag("CentralSystems");
+		m_clock = centralSystems.GetComponent<PPClock>();
+		m_tobiiManager = centralSystems.GetComponent<TobiiManager>();
+		m_cameraMain = Camera.main;
+		m_cameraMovement = m_cameraMain.GetComponent<CameraMovement>();
 		m_gameInput = GameInput.GetGameInput();
 		m_audioSource = GetComponent<AudioSource>();
 		mv_currentAimingBool = Animator.StringToHash("Aiming");
@@ -132,19 +139,25 @@ public class PlayerCore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// What a shot straight ahead would hit within maxDistance; with no hit, shotPosition is the
-	/// end of that line and the answer is null.
+	/// What a shot from shoulder height toward the point under the player's gaze would hit within
+	/// maxDistance; with no hit, shotPosition is the end of that line and the answer is null.
 	/// </summary>
 	public GameObject ShotImpactObject(out Vector3 shotPosition, float maxDistance)
 	{
 		Vector3 origin = transform.position + transform.up * 1.5f;
+		// The gaze is projected like the mouse cursor: at the camera's distance, then at shoulder height.
+		Vector3 gazePosInWorld = m_tobiiManager.GetGazePointScreen();
+		gazePosInWorld.z = m_cameraMovement.m_relCameraPosMag;
+		gazePosInWorld = m_cameraMain.ScreenToWorldPoint(gazePosInWorld);
+		gazePosInWorld.y = origin.y;
+		Vector3 towardGaze = (gazePosInWorld - origin).normalized;
 		RaycastHit rcHit;
-		if (Physics.Raycast(origin, transform.forward, out rcHit, maxDistance))
+		if (Physics.Raycast(origin, towardGaze, out rcHit, maxDistance))
 		{
 			shotPosition = rcHit.point;
 			return rcHit.collider.gameObject;
 		}
-		shotPosition = origin + transform.forward * maxDistance;
+		shotPosition = origin + towardGaze * maxDistance;
 		return null;
 	}
 

@@ -412,6 +412,17 @@ public class PlayerTests : SceneTest
 		Assert.False(tobii.GazePointClose(Vector3.zero, target));
 	}
 
+	// Job 25: gaze aiming shoots from the shoulder toward the point under the gaze.
+	[Fact]
+	public void Tobii_ShotGoesTowardGazePoint()
+	{
+		Step();
+		TrackGaze();
+		TobiiAPI.SetGaze(s_mouseRight);
+		Assert.Null(playerCore.ShotImpactObject(out Vector3 shotPosition, 8f));
+		Near(new Vector3(8f, 1.5f, 0f), shotPosition);
+	}
+
 	// Job 26: a block shows once for its duration and is saved; progress is recorded.
 	[Fact]
 	public void Tutorial_BlockShowsOnceAndIsSaved()
