@@ -15,22 +15,16 @@ namespace BehaviorDesigner.Runtime.Tasks
 	[AttributeUsage(AttributeTargets.Class)]
 	public class TaskCategoryAttribute : Attribute
 	{
-		public readonly string m_category;
-
 		public TaskCategoryAttribute(string category)
 		{
-			m_category = category;
 		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class TaskDescriptionAttribute : Attribute
 	{
-		public readonly string m_description;
-
 		public TaskDescriptionAttribute(string description)
 		{
-			m_description = description;
 		}
 	}
 

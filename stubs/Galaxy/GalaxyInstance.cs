@@ -1,5 +1,4 @@
 // Stand-in for the GOG Galaxy client's GalaxyInstance and its stats interface (not the real client): not initialized until something calls Init.
-using System;
 using System.Collections.Generic;
 
 namespace Galaxy.Api
@@ -32,22 +31,18 @@ namespace Galaxy.Api
 
 	public class IStats
 	{
-		// Achievement name to unlock time (seconds since 1970).
-		private Dictionary<string, uint> mv_unlockedAchievements = new Dictionary<string, uint>();
+		private HashSet<string> mv_unlockedAchievements = new HashSet<string>();
 		private HashSet<string> mv_storedAchievements = new HashSet<string>();
 
 		public void SetAchievement(string name)
 		{
-			if (!mv_unlockedAchievements.ContainsKey(name))
-			{
-				mv_unlockedAchievements[name] = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			}
+			mv_unlockedAchievements.Add(name);
 		}
 
 		// Sends the unlocked achievements to the (stand-in) Galaxy server.
 		public void StoreStatsAndAchievements()
 		{
-			mv_storedAchievements.UnionWith(mv_unlockedAchievements.Keys);
+			mv_storedAchievements.UnionWith(mv_unlockedAchievements);
 		}
 
 		// Host side: whether the achievement has reached the server through StoreStatsAndAchievements.

@@ -17,8 +17,6 @@ namespace InControl
 		private bool mv_isPressed;
 		private bool mv_wasPressedLastFrame;
 
-		public BindingSourceType LastInputType = BindingSourceType.None;
-
 		public PlayerAction(string name, PlayerActionSet owner)
 		{
 			Name = name;
@@ -102,7 +100,6 @@ namespace InControl
 			mv_isPressed = value > 0.0f;
 			if (source != BindingSourceType.None)
 			{
-				LastInputType = source;
 				Owner.LastInputType = source;
 			}
 		}

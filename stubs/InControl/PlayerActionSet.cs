@@ -1,7 +1,6 @@
-// Stand-in for the InControl input library's PlayerActionSet (not the real library): a named group of actions whose bindings save to and load from a string.
+// Stand-in for the InControl input library's PlayerActionSet (not the real library): a named group of actions whose bindings load from a string.
 using System;
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 namespace InControl
@@ -38,27 +37,8 @@ namespace InControl
 			}
 		}
 
-		// One line per action: "name=Key.W,Mouse.LeftButton,InputControlType.Action1".
-		public string Save()
-		{
-			StringBuilder data = new StringBuilder();
-			foreach (PlayerAction action in mv_actions)
-			{
-				data.Append(action.Name).Append('=');
-				for (int i = 0; i < action.mv_bindings.Count; ++i)
-				{
-					if (i > 0)
-					{
-						data.Append(',');
-					}
-					data.Append(action.mv_bindings[i].GetType().Name).Append('.').Append(action.mv_bindings[i]);
-				}
-				data.Append('\n');
-			}
-			return data.ToString();
-		}
-
-		// Restores the bindings of the actions named in the data; data that can't be read is logged and changes nothing.
+		// Restores the bindings of the actions named in the data, one line per action: "name=Key.W,Mouse.LeftButton,InputControlType.Action1".
+		// Data that can't be read is logged and changes nothing.
 		public void Load(string data)
 		{
 			if (data == null)

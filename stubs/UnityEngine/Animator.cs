@@ -85,9 +85,7 @@ namespace UnityEngine
 		}
 
 		public void SetBool(int id, bool value) { mv_bools[id] = value; }
-		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public bool GetBool(int id) { return Get(mv_bools, id); }
-		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public void SetFloat(int id, float value) { mv_floats[id] = value; }
 		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
 		public float GetFloat(int id) { return Get(mv_floats, id); }

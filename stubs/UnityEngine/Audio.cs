@@ -6,7 +6,6 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 
 		public float length
@@ -19,7 +18,6 @@ namespace UnityEngine
 			AudioClip clip = new AudioClip();
 			clip.mv_name = name;
 			clip.samples = lengthSamples;
-			clip.channels = channels;
 			clip.frequency = frequency;
 			return clip;
 		}

@@ -24,27 +24,21 @@ namespace UnityEngine
 			set { mv_gameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return mv_gameObject.tag; }
-			set { mv_gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return mv_gameObject.GetComponent<T>();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			return mv_gameObject.GetComponentInChildren<T>(includeInactive);
+			return mv_gameObject.GetComponentInChildren<T>();
 		}
 	}
 
 	public class Behaviour : Component
 	{
 		bool mv_enabled = true;
-		// True between OnEnable and OnDisable: enabled, awake and on an object active in the hierarchy.
+		// True while enabled, awake and on an object active in the hierarchy.
 		[NonSerialized] internal bool mv_enabledState;
 
 		public bool enabled

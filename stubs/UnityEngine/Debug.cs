@@ -25,11 +25,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: ", message, true); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception, true); }
 
-		public static void Assert(bool condition)
-		{
-			Assert(condition, "Assertion failed");
-		}
-
 		public static void Assert(bool condition, object message)
 		{
 			if (!condition)

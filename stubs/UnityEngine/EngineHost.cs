@@ -12,7 +12,7 @@ namespace UnityEngine
 		public static float frameTime = 0.02f;
 
 		internal static List<GameObject> mv_objects = new List<GameObject>();
-		internal static List<KeyValuePair<Object, float>> mv_pendingDestroys = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> mv_pendingDestroys = new List<Object>();
 		static float mv_fixedTimeAccumulated;
 		static Dictionary<string, MethodInfo> mv_messageMethods = new Dictionary<string, MethodInfo>();
 		static readonly object[] mv_ikLayerZero = { 0 };
@@ -213,15 +213,10 @@ namespace UnityEngine
 			}
 		}
 
-		// Sends OnEnable / OnDisable when the behaviour's enabled-and-active state changes.
+		// Records whether the behaviour is enabled, awake and active in the hierarchy (it gets frame messages only then).
 		internal static void UpdateEnabledState(Behaviour behaviour)
 		{
-			bool state = behaviour.enabled && behaviour.mv_awoken && !behaviour.mv_destroyed && behaviour.gameObject.activeInHierarchy;
-			if (state != behaviour.mv_enabledState)
-			{
-				behaviour.mv_enabledState = state;
-				Send(behaviour, state ? "OnEnable" : "OnDisable");
-			}
+			behaviour.mv_enabledState = behaviour.enabled && behaviour.mv_awoken && !behaviour.mv_destroyed && behaviour.gameObject.activeInHierarchy;
 		}
 
 		internal static void ActivationChanged(GameObject go, bool wasActive)
@@ -275,23 +270,15 @@ namespace UnityEngine
 
 		static void ProcessDestroys()
 		{
-			bool destroyedAny = true;
-			while (destroyedAny)
+			while (mv_pendingDestroys.Count > 0)
 			{
-				destroyedAny = false;
-				foreach (KeyValuePair<Object, float> pending in mv_pendingDestroys.ToArray())
-				{
-					if (pending.Value <= Time.time)
-					{
-						mv_pendingDestroys.Remove(pending);
-						DestroyNow(pending.Key);
-						destroyedAny = true;
-					}
-				}
+				Object pending = mv_pendingDestroys[0];
+				mv_pendingDestroys.RemoveAt(0);
+				DestroyNow(pending);
 			}
 		}
 
-		// OnDisable and OnDestroy (for awoken components), then the object compares equal to null.
+		// OnDestroy (for awoken components), then the object compares equal to null.
 		internal static void DestroyNow(Object obj)
 		{
 			if (Object.IsNull(obj))

@@ -98,29 +98,29 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		// Self first, then children depth first; objects inactive in the hierarchy are skipped unless includeInactive.
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		// Self first, then children depth first; objects inactive in the hierarchy are skipped.
+		public T GetComponentInChildren<T>()
 		{
-			T[] found = GetComponentsInChildren<T>(includeInactive);
+			T[] found = GetComponentsInChildren<T>();
 			return (found.Length > 0) ? found[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
-			CollectInChildren(this, includeInactive, found);
+			CollectInChildren(this, found);
 			return found.ToArray();
 		}
 
-		static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> found)
+		static void CollectInChildren<T>(GameObject go, List<T> found)
 		{
-			if (includeInactive || go.activeInHierarchy)
+			if (go.activeInHierarchy)
 			{
 				found.AddRange(go.GetComponents<T>());
 			}
 			foreach (Transform child in go.mv_transform.mv_children)
 			{
-				CollectInChildren(child.gameObject, includeInactive, found);
+				CollectInChildren(child.gameObject, found);
 			}
 		}
 

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's JsonUtility (not the real engine): System.Text.Json over public fields only, as the engine's serializer does.
-using System;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -31,28 +30,18 @@ namespace UnityEngine
 			}
 		}
 
-		public static string ToJson(object obj, bool prettyPrint = false)
+		public static string ToJson(object obj)
 		{
 			if (obj == null)
 			{
 				return "";
 			}
-			JsonSerializerOptions options = mv_options;
-			if (prettyPrint)
-			{
-				options = new JsonSerializerOptions(mv_options) { WriteIndented = true };
-			}
-			return JsonSerializer.Serialize(obj, obj.GetType(), options);
+			return JsonSerializer.Serialize(obj, obj.GetType(), mv_options);
 		}
 
 		public static T FromJson<T>(string json)
 		{
 			return JsonSerializer.Deserialize<T>(json, mv_options);
-		}
-
-		public static object FromJson(string json, Type type)
-		{
-			return JsonSerializer.Deserialize(json, type, mv_options);
 		}
 	}
 }

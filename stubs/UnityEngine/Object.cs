@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Object (not the real engine): name, Destroy at the end of the frame, Instantiate, and the == / bool rules for destroyed objects.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -46,12 +45,12 @@ namespace UnityEngine
 			return name + " (" + GetType().FullName + ")";
 		}
 
-		// Takes effect at the end of the current frame (or after t seconds of game time).
-		public static void Destroy(Object obj, float t = 0f)
+		// Takes effect at the end of the current frame.
+		public static void Destroy(Object obj)
 		{
 			if (!IsNull(obj))
 			{
-				EngineHost.mv_pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+				EngineHost.mv_pendingDestroys.Add(obj);
 			}
 		}
 

@@ -66,8 +66,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Vector3 point;
-		public Vector3 normal;
-		public float distance;
 	}
 
 	public static class Physics

@@ -49,7 +49,7 @@ namespace UnityEngine
 			SetParent(newParent, true);
 		}
 
-		// Reparenting can make the object active or inactive in the hierarchy (Awake/OnEnable/OnDisable follow).
+		// Reparenting can make the object active or inactive in the hierarchy (Awake and the enabled state follow).
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			Vector3 oldPosition = position;
