@@ -38,7 +38,6 @@ public class BTEnemyCore : MonoBehaviour
 	[HideInInspector]
 	public float mv_unconsciousUntil = -1f;	// clock time the NPC wakes up
 	private bool mv_carriedByPlayer = false;
-	private float mv_aiActivityEndTime = -1f;
 
 	private AudioSource m_audioSource;
 	private PPClock m_clock;
@@ -52,14 +51,6 @@ public class BTEnemyCore : MonoBehaviour
 		m_savedSettings = GameObject.FindGameObjectWithTag("GameController").GetComponent<SavedSettings>();
 		m_player = GameObject.FindGameObjectWithTag("Player");
 		mv_currentAIActivity = m_defaultAIActivity;
-	}
-
-	void Update()
-	{
-		if (mv_aiActivityEndTime != -1f && mv_aiActivityEndTime < m_clock.time)
-		{
-			DoDefaultAIActivity();
-		}
 	}
 
 	/// <summary>
@@ -78,13 +69,12 @@ public class BTEnemyCore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts an activity for a duration in seconds (-1: until another one starts), then the
-	/// default activity follows. facePlayer turns the NPC toward the player.
+	/// Starts an activity that lasts until another one starts (the one caller passes a duration of
+	/// -1). facePlayer turns the NPC toward the player.
 	/// </summary>
 	public void DoAIActivity(eAIActivity activity, float duration, bool facePlayer)
 	{
 		mv_currentAIActivity = activity;
-		mv_aiActivityEndTime = (duration == -1f) ? -1f : m_clock.time + duration;
 
 		if (facePlayer)
 		{
@@ -100,7 +90,6 @@ public class BTEnemyCore : MonoBehaviour
 	public void DoDefaultAIActivity()
 	{
 		mv_currentAIActivity = m_defaultAIActivity;
-		mv_aiActivityEndTime = -1f;
 	}
 
 	/// <summary>

@@ -4,12 +4,9 @@ using Galaxy.Api;
 
 public class GOGAchievementPlatform : BaseAchievementPlatform
 {
+    /// SavedSettings builds this platform only once GOG Galaxy is initialized
     public override void Initialize()
     {
-        if (!GogGalaxyManager.IsInitialized())
-        {
-            Debug.LogError("GOG achievements: GOG Galaxy is not initialized");
-        }
     }
 
     public override void AwardAchievement(int iAchIndex, float progressPercent)

@@ -8,9 +8,6 @@ public class HUDManager : MonoBehaviour
 	{
 		public GameObject m_target;
 		public string m_name;
-		public Color m_color;
-		public eMapMarkerSize m_size;
-		public Vector3 m_position;
 	}
 
 	public Text m_scriptText;
@@ -22,7 +19,6 @@ public class HUDManager : MonoBehaviour
 	public Text m_frameRateDisplay;
 
 	public Color m_friendlyMarkerColor = Color.green;
-	public float m_mapMarkerRandomOffset = 5.0f;	// How far a randomized marker may sit from its object
 
 	public Sprite m_spriteXPSButton;
 	public Sprite m_spriteCirclePSButton;
@@ -113,13 +109,6 @@ public class HUDManager : MonoBehaviour
 		MapMarker newMarker = new MapMarker();
 		newMarker.m_target = target;
 		newMarker.m_name = markerName;
-		newMarker.m_color = markerColor;
-		newMarker.m_size = mapMarkerSize;
-		newMarker.m_position = target.transform.position;
-		if (randomizePosition)
-		{
-			newMarker.m_position += new Vector3(RandomPP.Range(-m_mapMarkerRandomOffset, m_mapMarkerRandomOffset), 0.0f, RandomPP.Range(-m_mapMarkerRandomOffset, m_mapMarkerRandomOffset));
-		}
 		mv_mapMarkers.Add(newMarker);
 		Debug.Log("HUDManager: map marker added for " + markerName);
 

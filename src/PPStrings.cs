@@ -22,9 +22,6 @@ public class PPStrings : MonoBehaviour
 	[HideInInspector] public string SHELLS = "SHELLS";
 	[HideInInspector] public string GUNS = "GUNS";
 
-	[HideInInspector]
-	public eLanguages mv_currentLanguage = eLanguages.english;
-
 	// Per language in eLanguages order: BULLET, BULLETS, DART, DARTS, SHELL, SHELLS, GUNS
 	static string[][] m_words = new string[][]
 	{
@@ -49,11 +46,10 @@ public class PPStrings : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With saveSetting, the language is also stored in SavedSettings and the settings are saved.
+	/// saveSetting is not acted on here: SavedSettings stores the language itself.
 	/// </summary>
 	public void SetLocalizationLanguage(eLanguages language, bool saveSetting)
 	{
-		mv_currentLanguage = language;
 		string[] words = m_words[(int)language];
 		BULLET = words[0];
 		BULLETS = words[1];
@@ -62,13 +58,6 @@ public class PPStrings : MonoBehaviour
 		SHELL = words[4];
 		SHELLS = words[5];
 		GUNS = words[6];
-
-		if (saveSetting)
-		{
-			SavedSettings savedSettings = GameObject.FindGameObjectWithTag("GameController").GetComponent<SavedSettings>();
-			savedSettings.mv_currentLanguage = language;
-			savedSettings.SaveSettings();
-		}
 	}
 
 	public string GetNPCNameString(NPCName npcName)

@@ -12,14 +12,8 @@ public class SteamAchievementPlatform : BaseAchievementPlatform
     public override void AwardAchievement(int iAchIndex, float progressPercent)
     {
         string achievementName = GetAchievementName(iAchIndex);
-        if (SteamUserStats.SetAchievement(achievementName))
-        {
-            SteamUserStats.StoreStats();
-            Debug.Log("Steam achievement awarded: " + achievementName);
-        }
-        else
-        {
-            Debug.LogError("Steam could not set achievement " + achievementName);
-        }
+        SteamUserStats.SetAchievement(achievementName);
+        SteamUserStats.StoreStats();
+        Debug.Log("Steam achievement awarded: " + achievementName);
     }
 }

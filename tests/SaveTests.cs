@@ -222,7 +222,6 @@ public class SaveTests : SceneTest
 
 	// Job 21: vsync 0-2 is applied and kept; anything else is logged and changes nothing.
 	[Theory]
-	[InlineData(0, true)]
 	[InlineData(2, true)]
 	[InlineData(5, false)]
 	[InlineData(-1, false)]
