@@ -31,7 +31,8 @@ public class DebugTextPrint : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only one of FixedUpdate and Update clears the text, chosen by m_useFixedUpdate.
+	/// Only one of FixedUpdate and Update clears the text, chosen by m_useFixedUpdate; while
+	/// timeScale is 0 no FixedUpdate runs, so Update clears it.
 	/// </summary>
 	void FixedUpdate()
 	{
@@ -43,7 +44,7 @@ public class DebugTextPrint : MonoBehaviour
 
 	void Update()
 	{
-		if (!m_useFixedUpdate && (m_timetoClear < Time.unscaledTime))
+		if ((!m_useFixedUpdate || (Time.timeScale == 0f)) && (m_timetoClear < Time.unscaledTime))
 		{
 			m_myHUDText.text = string.Empty;
 		}

@@ -18,6 +18,8 @@ public class FrameRateDisplay : MonoBehaviour
 		if ((theHUDManager == null) || (theHUDManager.m_frameRateDisplay == null))
 		{
 			Debug.Log("Framerate display can't find HUD framerate text item");
+			enabled = false;
+			return;
 		}
 
 		m_frameRateTextItem = theHUDManager.m_frameRateDisplay;
@@ -41,11 +43,9 @@ public class FrameRateDisplay : MonoBehaviour
 			
 			
 			
-			timeleft -= Time.deltaTime;
-			// deltaTime is already scaled by timeScale, so this adds the real frame rate. For
-			// example, timeScale 0.5 with a 1/60 s frame gives deltaTime 1/120, and 0.5 * 120 =
-			// 60.
-			accum += Time.timeScale/Time.deltaTime;
+			timeleft -= Time.unscaledDeltaTime;
+			// Unscaled time, so the real frame rate shows at any timeScale, paused (0) too.
+			accum += 1.0f/Time.unscaledDeltaTime;
 			++frames;
 			
 			

@@ -612,10 +612,10 @@ public class PlayerMovement : MonoBehaviour, ISaveDataContainer {
 				turnSmoothSpeed = m_turnSmoothingControllerAiming;
 
 				// -1 means no direction is being held. After the start delay the turn speed lerps
-				// toward the max; Lerp clamps t to 1, so the max speed is held from then on.
+				// to the max over TimeToMax; Lerp clamps t to 1, so the max speed is held from then on.
 				if (m_timeActivelyAiming != -1f) {
 					if (m_clock.time - m_timeActivelyAiming > m_turnSmoothingControllerTimeToStartLerp) {
-						turnSmoothSpeed = Mathf.Lerp ( m_turnSmoothingControllerAiming, m_turnSmoothingControllerAimingMax, (m_clock.time - m_timeActivelyAiming) / m_turnSmoothingControllerTimeToMax);
+						turnSmoothSpeed = Mathf.Lerp ( m_turnSmoothingControllerAiming, m_turnSmoothingControllerAimingMax, (m_clock.time - m_timeActivelyAiming - m_turnSmoothingControllerTimeToStartLerp) / m_turnSmoothingControllerTimeToMax);
 					}
 				}
 

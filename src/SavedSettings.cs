@@ -495,7 +495,7 @@ public class SavedSettings : MonoBehaviour {
 
     /// <summary>
     /// Each block reads only keys that existed at that settings version. An older file leaves newer
-    /// fields at the defaults set by ResetPrefs. No blocks exist for versions 2 and 13.
+    /// fields at the defaults set by ResetPrefs. No block exists for version 2.
     /// </summary>
     protected void GetPrefValues() {
 
@@ -563,6 +563,10 @@ public class SavedSettings : MonoBehaviour {
             m_doAutoZoom = (PPPlayerPrefs.singleton.GetInt(m_autoZoomOnString) == 1) ? true : false;
         }
 
+
+        if (settingsVersion >= 13) {
+            m_orientToMouseMovementOn = (PPPlayerPrefs.singleton.GetInt(m_mouseMovementOnString) == 1) ? true : false;
+        }
 
         if (settingsVersion >= 14) {
             m_orientToMouseMovementTankOn = (PPPlayerPrefs.singleton.GetInt(m_mouseMovementTankOnString) == 1) ? true : false;

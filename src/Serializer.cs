@@ -38,7 +38,7 @@ public class Serializer
   {
     MemoryStream byteStream = new MemoryStream();
     binaryFormatter.Serialize(byteStream, objectToSerialize);
-    byte[] byteArray = byteStream.GetBuffer();
+    byte[] byteArray = byteStream.ToArray();
     if (byteArray.Length == 0)
     {
       m_debugList.Add("object '" + objectToSerialize + "' did not serialize!");
@@ -65,10 +65,10 @@ public class Serializer
     {
       MemoryStream byteStream = new MemoryStream();
       binaryFormatter.Serialize(byteStream, objectToSerialize);
-      serializedData = (T)(object)byteStream.GetBuffer();
+      serializedData = (T)(object)byteStream.ToArray();
       if (outputResultToLog && (m_debugList != null))
       {
-        m_debugList.Add(objectToSerialize.GetType().Name + ": bytes=" + ShowBytesAsString(byteStream.GetBuffer()));
+        m_debugList.Add(objectToSerialize.GetType().Name + ": bytes=" + ShowBytesAsString((byte[])(object)serializedData));
       }
     }
     else

@@ -52,9 +52,10 @@ public class SteamSaveSystem : BaseSaveSystem
   {
     try
     {
-      FileStream file = File.Create(m_saveFile);
-      file.Write(saveDataAsByteArray, 0, saveDataAsByteArray.Length);
-      file.Close();
+      using (FileStream file = File.Create(m_saveFile))
+      {
+        file.Write(saveDataAsByteArray, 0, saveDataAsByteArray.Length);
+      }
       RaiseSaveSucceeded();
     }
     catch (SerializationException e)
@@ -96,6 +97,12 @@ public class SteamSaveSystem : BaseSaveSystem
         "Failed to serialize prefs: " + e.Message);
       RaisePlayerPrefsSaveFailed(SaveSystemErrorCodes.COULD_NOT_SERIALIZE_PREFS_FILE,
         string.Empty);
+    }
+    catch (Exception e)
+    {
+      RaiseSaveSystemError(SaveSystemErrorCodes.UNKNOWN_ERROR_SAVING,
+        "Failed to write prefs file " + m_playerPrefsFile + " (Reason: " + e.ToString() + ")");
+      RaisePlayerPrefsSaveFailed(SaveSystemErrorCodes.UNKNOWN_ERROR_SAVING, e.Message);
     }
   }
 

@@ -170,6 +170,7 @@ public class SaveTests : SceneTest
 		Assert.Empty(DataFiles());
 
 		settings.m_tutorialTextOn = false;
+		settings.m_orientToMouseMovementOn = false;
 		ExampleScene.gameController.GetComponent<MusicManager>().SetMasterVolume(0.3f);
 		settings.m_musicVolume = 0.2f;
 		settings.m_sfxVolume = 0.7f;
@@ -187,6 +188,7 @@ public class SaveTests : SceneTest
 		Reload();
 		settings = ExampleScene.savedSettings;
 		Assert.False(settings.m_tutorialTextOn);
+		Assert.False(settings.m_orientToMouseMovementOn);
 		Assert.Equal(new[] { 0.3f, 0.2f, 0.7f, 0.6f, 0.8f }, new[] { settings.m_masterVolume, settings.m_musicVolume, settings.m_sfxVolume, settings.m_conversationVolume, settings.m_paVolume });
 		Assert.Equal(2, settings.m_savedVsyncLevel);
 		Assert.Equal(2, QualitySettings.vSyncCount);

@@ -230,6 +230,18 @@ public class UITests : SceneTest
 		Assert.False(hudManager.m_frameRateDisplay.enabled);
 	}
 
+	// Job 15 mistake: without the HUD's frame rate text the display disables itself.
+	[Fact]
+	public void FrameRate_WithoutHudTextIsDisabled()
+	{
+		hudManager.m_frameRateDisplay = null;
+		debugCheats.m_displayFramerate = true;
+		Run(3);
+		Assert.False(uiSystem.GetComponent<FrameRateDisplay>().enabled);
+		Assert.Contains("Framerate display can't find HUD framerate text item", Debug.Logs);
+		Assert.Empty(Debug.Errors);
+	}
+
 	static InventoryElement NewRow()
 	{
 		GameObject row = new GameObject("Row");

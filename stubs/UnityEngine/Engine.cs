@@ -10,6 +10,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 
@@ -18,6 +19,7 @@ namespace UnityEngine
 			time = 0f;
 			deltaTime = 0f;
 			unscaledTime = 0f;
+			unscaledDeltaTime = 0f;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
 		}

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		// Real seconds per frame; Time.deltaTime is this times Time.timeScale.
+		// Real seconds per frame (Time.unscaledDeltaTime); Time.deltaTime is this times Time.timeScale.
 		public static float frameTime = 0.02f;
 
 		internal static List<GameObject> mv_objects = new List<GameObject>();
@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.unscaledTime += frameTime;
+			Time.unscaledDeltaTime = frameTime;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			float frameDeltaTime = Time.deltaTime;

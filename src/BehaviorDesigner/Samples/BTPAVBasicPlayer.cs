@@ -250,6 +250,8 @@ namespace BehaviorDesigner.Samples
 					m_lightMoralityDialog.Length > 0 || 
 					m_darkMoralityDialog.Length > 0 ||
 					m_mixedMoralityDialog.Length > 0 || 
+					m_isaacDarkRebeccaLightDialog.Length > 0 ||
+					m_isaacLightRebeccaDarkDialog.Length > 0 ||
 					m_isaacLightMoralityDialog.Length > 0 || 
 					m_isaacDarkMoralityDialog.Length > 0 ||
 					m_rebeccaLightMoralityDialog.Length > 0 || 
