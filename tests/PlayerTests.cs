@@ -15,7 +15,7 @@ public class PlayerTests : SceneTest
 
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);
 
-	// Job 17: a held key turns the player toward it and runs it there.
+	// A held key turns the player toward it and runs it there.
 	[Fact]
 	public void Move_KeysMoveAndTurnPlayer()
 	{
@@ -26,7 +26,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(5.5f, Speed);
 	}
 
-	// Job 17: two keys ease into a diagonal, opposite keys cancel; the stick (outside its dead zone) overrides keys.
+	// Two keys ease into a diagonal, opposite keys cancel; the stick (outside its dead zone) overrides keys.
 	[Fact]
 	public void Move_KeysEaseAndCancelStickOverrides()
 	{
@@ -52,7 +52,7 @@ public class PlayerTests : SceneTest
 		Assert.True(Player.forward.x < -0.99f);
 	}
 
-	// Job 17: tank mode faces the mouse; up runs along the facing, down backs off, left/right do nothing.
+	// Tank mode faces the mouse; up runs along the facing, down backs off, left/right do nothing.
 	[Fact]
 	public void Move_TankModeFacesMouseAndMovesAlongFacing()
 	{
@@ -77,7 +77,7 @@ public class PlayerTests : SceneTest
 		Assert.False(playerAnimator.applyRootMotion);
 	}
 
-	// Job 17: mouse mode runs toward the mouse while its button is held.
+	// Mouse mode runs toward the mouse while its button is held.
 	[Fact]
 	public void Move_MouseModeRunsTowardMouse()
 	{
@@ -89,7 +89,7 @@ public class PlayerTests : SceneTest
 		Assert.True(Player.position.x > 1f);
 	}
 
-	// Job 17: vision mode slows, shows sight cones, tells the tutorial; off while trunk text shows.
+	// Vision mode slows, shows sight cones, tells the tutorial; off while trunk text shows.
 	[Fact]
 	public void Move_VisionModeSlowsAndShowsSightCones()
 	{
@@ -110,7 +110,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(5.5f, Speed);
 	}
 
-	// Job 17: mouse aim sets the aim point, turns the player, tells the tutorial; keys then slide at 1 unit/s.
+	// Mouse aim sets the aim point, turns the player, tells the tutorial; keys then slide at 1 unit/s.
 	[Fact]
 	public void Move_MouseAimSetsAimPointAndTurnsPlayer()
 	{
@@ -134,7 +134,7 @@ public class PlayerTests : SceneTest
 		Assert.False(gameInput.InAnyAimMode());
 	}
 
-	// Job 17: controller aim moves the aim point to the stick's spot at 16 units/s.
+	// Controller aim moves the aim point to the stick's spot at 16 units/s.
 	[Fact]
 	public void Move_ControllerAimEasesAimPointToStick()
 	{
@@ -148,7 +148,7 @@ public class PlayerTests : SceneTest
 		Assert.True(Player.forward.x > 0.9f);
 	}
 
-	// Job 17: sprint uses the run speed, tells the tutorial after 2 s unbroken; none while carrying.
+	// Sprint uses the run speed, tells the tutorial after 2 s unbroken; none while carrying.
 	[Fact]
 	public void Move_SprintUsesRunSpeedExceptWhileCarrying()
 	{
@@ -174,7 +174,7 @@ public class PlayerTests : SceneTest
 		Assert.True(Done(Block.Sprint));
 	}
 
-	// Job 17: a busy player ignores keys, slides to its spot for a while, raises its animation after the delay.
+	// A busy player ignores keys, slides to its spot for a while, raises its animation after the delay.
 	[Fact]
 	public void Move_BusyPlayerSlidesAndRunsAnimation()
 	{
@@ -206,7 +206,7 @@ public class PlayerTests : SceneTest
 		Assert.True(Player.position.z > 0.5f);
 	}
 
-	// Job 17: hiding and unhiding complete; a hidden player doesn't move.
+	// Hiding and unhiding complete; a hidden player doesn't move.
 	[Fact]
 	public void Move_HidingCompletes()
 	{
@@ -222,7 +222,7 @@ public class PlayerTests : SceneTest
 		Assert.Null(playerCore.mv_hideObject);
 	}
 
-	// Job 18: the prop shows at the joint in the NPC's colours with a sound; a stashed body reuses it.
+	// The prop shows at the joint in the NPC's colours with a sound; a stashed body reuses it.
 	[Fact]
 	public void CarryBody_PickupShowsColouredPropWithSound()
 	{
@@ -245,7 +245,7 @@ public class PlayerTests : SceneTest
 		Assert.Single(joint.gameObject.GetComponentsInChildren<CarriedBody>());
 	}
 
-	// Job 18: a dropped body lands at the player, down for the subdue multiplier; a dead one makes a sound.
+	// A dropped body lands at the player, down for the subdue multiplier; a dead one makes a sound.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -267,7 +267,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(dead, player.GetComponent<AudioSource>().isPlaying);
 	}
 
-	// Job 18: removing a PA-blocking body restarts the PA-off timer; another body doesn't.
+	// Removing a PA-blocking body restarts the PA-off timer; another body doesn't.
 	[Fact]
 	public void CarryBody_PABlockingBodyRestartsPATimerWhenRemoved()
 	{
@@ -289,7 +289,7 @@ public class PlayerTests : SceneTest
 		Assert.False(paVoice.PAVoiceOffTimerActive());
 	}
 
-	// Job 18: a carried or stashed body's own sight is off at its pickup spot; dropped, it cuts the PA where it lies.
+	// A carried or stashed body's own sight is off at its pickup spot; dropped, it cuts the PA where it lies.
 	[Fact]
 	public void CarryBody_OutOfTheWorldUntilDropped()
 	{
@@ -307,7 +307,7 @@ public class PlayerTests : SceneTest
 		Assert.True(paVoice.PAVoiceOffTimerActive());
 	}
 
-	// Job 18 error path: an NPC without colours is carried with an error.
+	// An NPC without colours is carried with an error.
 	[Fact]
 	public void CarryBody_NPCWithoutColoursLogsError()
 	{
@@ -321,7 +321,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal(new[] { "No EnemyColor object on the NPC you are carrying!  carried body will look wrong" }, Debug.Errors);
 	}
 
-	// Job 19: aiming a pistol or dart gun reaches the right hand to the aim; a rifle looks at it.
+	// Aiming a pistol or dart gun reaches the right hand to the aim; a rifle looks at it.
 	[Theory]
 	[InlineData(eGunAmmoTypes.PistolBullets)]
 	[InlineData(eGunAmmoTypes.SilencedDarts)]
@@ -353,7 +353,7 @@ public class PlayerTests : SceneTest
 		TobiiAPI.SetGaze(new Vector2(960f, 540f));
 	}
 
-	// Job 25: with the setting, a tracker and a recent gaze, each feature follows its setting.
+	// With the setting, a tracker and a recent gaze, each feature follows its setting.
 	[Fact]
 	public void Tobii_FeaturesOnWithSettingTrackerAndGaze()
 	{
@@ -368,7 +368,7 @@ public class PlayerTests : SceneTest
 		Assert.False(tobii.DoTobiiSightCones() || tobii.DoTobiiCeilings() || tobii.DoTobiiCleanUI());
 	}
 
-	// Job 25: the setting, the build switch, a tracker and a recent gaze are each needed.
+	// The setting, the build switch, a tracker and a recent gaze are each needed.
 	[Theory]
 	[InlineData("setting")]
 	[InlineData("build")]
@@ -388,7 +388,7 @@ public class PlayerTests : SceneTest
 		Assert.False(tobii.IsEnabled() || tobii.DoTobiiLookAround() || tobii.DoTobiiAiming());
 	}
 
-	// Job 25: gaze aim needs the camera stick at rest; GazePointClose, a visible object within the radius.
+	// Gaze aim needs the camera stick at rest; GazePointClose, a visible object within the radius.
 	[Fact]
 	public void Tobii_AimingNeedsStickAtRestAndGazeCloseNeedsRadius()
 	{
@@ -412,7 +412,7 @@ public class PlayerTests : SceneTest
 		Assert.False(tobii.GazePointClose(Vector3.zero, target));
 	}
 
-	// Job 25: gaze aiming shoots from the shoulder toward the point under the gaze.
+	// Gaze aiming shoots from the shoulder toward the point under the gaze.
 	[Fact]
 	public void Tobii_ShotGoesTowardGazePoint()
 	{
@@ -423,7 +423,7 @@ public class PlayerTests : SceneTest
 		Near(new Vector3(8f, 1.5f, 0f), shotPosition);
 	}
 
-	// Job 26: a block shows once for its duration and is saved; progress is recorded.
+	// A block shows once for its duration and is saved; progress is recorded.
 	[Fact]
 	public void Tutorial_BlockShowsOnceAndIsSaved()
 	{
@@ -448,7 +448,7 @@ public class PlayerTests : SceneTest
 		Assert.False(savedSettings.mv_tutorialBlockCompleted[(int)Block.Aim]);
 	}
 
-	// Job 26: tutorial text off (setting or cheat) shows and records nothing.
+	// Tutorial text off (setting or cheat) shows and records nothing.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -462,7 +462,7 @@ public class PlayerTests : SceneTest
 		Assert.False(savedSettings.mv_tutorialBlockCompleted[(int)Block.Aim]);
 	}
 
-	// Job 26: eye-tracker blocks show only with the tracker on and their tutorial setting.
+	// Eye-tracker blocks show only with the tracker on and their tutorial setting.
 	[Fact]
 	public void Tutorial_EyeTrackerBlocksNeedTracker()
 	{
@@ -479,7 +479,7 @@ public class PlayerTests : SceneTest
 		Assert.Equal("", script.text);
 	}
 
-	// Job 26: the ViewMode prompt needs sight cones; without them the sight-cone tutorial counts as done.
+	// The ViewMode prompt needs sight cones; without them the sight-cone tutorial counts as done.
 	[Theory]
 	[InlineData(eDifficultyLevels.Easy)]
 	[InlineData(eDifficultyLevels.Hard)]

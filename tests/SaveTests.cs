@@ -27,11 +27,11 @@ public class SaveTests : SceneTest
 		return new float[] { data.m_aimModeTime, data.m_sprintTime, data.m_sightConesTime };
 	}
 
-	// Job 10: each component's state goes out and comes back, as json and as bytes.
+	// Each component's state goes out and comes back, as json and as bytes.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void Job10_ComponentStateRoundTripsThroughSerializer(bool asBytes)
+	public void ComponentStateRoundTripsThroughSerializer(bool asBytes)
 	{
 		if (asBytes)
 		{
@@ -80,9 +80,9 @@ public class SaveTests : SceneTest
 		Assert.Empty(Debug.Errors);
 	}
 
-	// Job 10: data that can't be read is logged by the serializer and each component, and changes nothing.
+	// Data that can't be read is logged by the serializer and each component, and changes nothing.
 	[Fact]
-	public void Job10_UnreadableDataIsLoggedAndLeavesStateAlone()
+	public void UnreadableDataIsLoggedAndLeavesStateAlone()
 	{
 		ExampleScene.npcVoice.mv_conversationState = eConversationState.Spoke;
 		ExampleScene.tutorialManager.mv_tutorialTextOn = false;
@@ -102,9 +102,9 @@ public class SaveTests : SceneTest
 		}
 	}
 
-	// Job 10: the debugging list records each (de)serialization between its header lines; other types are refused.
+	// The debugging list records each (de)serialization between its header lines; other types are refused.
 	[Fact]
-	public void Job10_SerializerDebuggingListsEachSerialization()
+	public void SerializerDebuggingListsEachSerialization()
 	{
 		Serializer serializer = Serializer.singleton;
 		serializer.StartDebugging("save");
@@ -125,9 +125,9 @@ public class SaveTests : SceneTest
 		Assert.Throws<InvalidOperationException>(() => serializer.GetDeserializedData<PlayerMovementSaveData, int>(1));
 	}
 
-	// Job 20: the metadata records the game; CombinedData carries it through the serializer.
+	// The metadata records the game; CombinedData carries it through the serializer.
 	[Fact]
-	public void Job20_SaveMetaDataRecordsTheGameAndSerializesInCombinedData()
+	public void SaveMetaDataRecordsTheGameAndSerializesInCombinedData()
 	{
 		EngineHost.Run(50);
 		ExampleScene.debugCheats.m_spawnSetUsedLastTime = 2;
@@ -158,9 +158,9 @@ public class SaveTests : SceneTest
 		Assert.NotNull(meta.GetPPObjectManagerSaveData());
 	}
 
-	// Job 21: defaults on start; saved settings go to the prefs file and the next scene load reads them back.
+	// Defaults on start; saved settings go to the prefs file and the next scene load reads them back.
 	[Fact]
-	public void Job21_SavedSettingsAreReadBackOnNextLoad()
+	public void SavedSettingsAreReadBackOnNextLoad()
 	{
 		SavedSettings settings = ExampleScene.savedSettings;
 		Assert.True(settings.m_tutorialTextOn);
@@ -201,9 +201,9 @@ public class SaveTests : SceneTest
 		Assert.Empty(Debug.Errors);
 	}
 
-	// Job 21: an older settings version reads only the blocks of its version; newer fields keep the defaults.
+	// An older settings version reads only the blocks of its version; newer fields keep the defaults.
 	[Fact]
-	public void Job21_OlderSettingsVersionReadsOnlyItsBlocks()
+	public void OlderSettingsVersionReadsOnlyItsBlocks()
 	{
 		SavedSettings settings = ExampleScene.savedSettings;
 		settings.m_tutorialTextOn = false;
@@ -222,12 +222,12 @@ public class SaveTests : SceneTest
 		Assert.Equal(0f, settings.mv_totalGameplayTime);
 	}
 
-	// Job 21: vsync 0-2 is applied and kept; anything else is logged and changes nothing.
+	// Vsync 0-2 is applied and kept; anything else is logged and changes nothing.
 	[Theory]
 	[InlineData(2, true)]
 	[InlineData(5, false)]
 	[InlineData(-1, false)]
-	public void Job21_SetVsyncAcceptsOnlyZeroToTwo(int level, bool accepted)
+	public void SetVsyncAcceptsOnlyZeroToTwo(int level, bool accepted)
 	{
 		ExampleScene.savedSettings.SetVsync(level);
 
@@ -236,9 +236,9 @@ public class SaveTests : SceneTest
 		Assert.Equal(accepted ? 0 : 1, Debug.Errors.Count(e => e == "Vsync value out of range! " + level));
 	}
 
-	// Job 21: saved bindings are loaded into the action set on the next scene load.
+	// Saved bindings are loaded into the action set on the next scene load.
 	[Fact]
-	public void Job21_SavedBindingsAreRestored()
+	public void SavedBindingsAreRestored()
 	{
 		ExampleScene.savedSettings.mv_bindingsSaveData = "Sprint=Key.R\n";
 		ExampleScene.savedSettings.SaveSettings();
@@ -252,9 +252,9 @@ public class SaveTests : SceneTest
 		Assert.True(ExampleScene.gameInput.m_actionSet.sprint.IsPressed);
 	}
 
-	// Job 21: prefs that can't be read are deleted and replaced by a fresh prefs file; settings start from the defaults.
+	// Prefs that can't be read are deleted and replaced by a fresh prefs file; settings start from the defaults.
 	[Fact]
-	public void Job21_CorruptPrefsAreReplaced()
+	public void CorruptPrefsAreReplaced()
 	{
 		ExampleScene.savedSettings.m_tutorialTextOn = false;
 		ExampleScene.savedSettings.SaveSettings();
@@ -271,9 +271,9 @@ public class SaveTests : SceneTest
 		Assert.Empty(Debug.Errors);
 	}
 
-	// Job 21: finishing the tutorial is saved; erasing defaults the progress (not the settings) and deletes the save game.
+	// Finishing the tutorial is saved; erasing defaults the progress (not the settings) and deletes the save game.
 	[Fact]
-	public void Job21_TutorialCompletedEndingsAndErase()
+	public void TutorialCompletedEndingsAndErase()
 	{
 		ExampleScene.savedSettings.SetTutorialSectionCompleted();
 		Reload();
@@ -300,11 +300,11 @@ public class SaveTests : SceneTest
 		Assert.False(settings.m_tutorialTextOn);
 	}
 
-	// Job 22: an award reaches Steam, or GOG Galaxy when its client started before the scene.
+	// An award reaches Steam, or GOG Galaxy when its client started before the scene.
 	[Theory]
 	[InlineData(false, 101)]
 	[InlineData(true, 102)]
-	public void Job22_AwardAchievementReachesThePlatform(bool gog, int achievement)
+	public void AwardAchievementReachesThePlatform(bool gog, int achievement)
 	{
 		if (gog)
 		{
@@ -357,9 +357,9 @@ public class SaveTests : SceneTest
 		}
 	}
 
-	// Job 23: save game and prefs files in persistentDataPath, each call raising its event.
+	// Save game and prefs files in persistentDataPath, each call raising its event.
 	[Fact]
-	public void Job23_SteamSaveFilesRaiseTheirEvents()
+	public void SteamSaveFilesRaiseTheirEvents()
 	{
 		SteamSaveSystem system = SteamSaveSystem.singleton;
 		using (SaveEvents recorder = new SaveEvents(system))
@@ -386,9 +386,9 @@ public class SaveTests : SceneTest
 		}
 	}
 
-	// Job 23: a save that can't be written reports UNKNOWN_ERROR_SAVING and fails.
+	// A save that can't be written reports UNKNOWN_ERROR_SAVING and fails.
 	[Fact]
-	public void Job23_UnwritableSaveRaisesErrorAndFailure()
+	public void UnwritableSaveRaisesErrorAndFailure()
 	{
 		SteamSaveSystem system = SteamSaveSystem.singleton;
 		system.Save(new byte[] { 1 });
@@ -409,9 +409,9 @@ public class SaveTests : SceneTest
 		}
 	}
 
-	// Job 24: off their platform the console save systems throw on every call; Xbox's Update does nothing.
+	// Off their platform the console save systems throw on every call; Xbox's Update does nothing.
 	[Fact]
-	public void Job24_ConsoleSaveSystemsRefuseOffPlatform()
+	public void ConsoleSaveSystemsRefuseOffPlatform()
 	{
 		foreach (BaseSaveSystem system in new BaseSaveSystem[] { SonySaveSystem.singleton, XboxOneSaveSystem.singleton })
 		{

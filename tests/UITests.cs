@@ -15,7 +15,7 @@ public class UITests : SceneTest
 		Step();
 	}
 
-	// Job 11: title, body, cancel selected; OK closes the auto-close box and hands back the canvas.
+	// Title, body, cancel selected; OK closes the auto-close box and hands back the canvas.
 	[Fact]
 	public void DialogBox_ShowsTextSelectsDefaultAndClosesOnOK()
 	{
@@ -39,7 +39,7 @@ public class UITests : SceneTest
 		Assert.Same(hudCanvas, uiInput.m_currentUICanvas);
 	}
 
-	// Job 11: a press counts from frame 15 on, and only a press followed by its release (a press on frame 14 is ignored).
+	// A press counts from frame 15 on, and only a press followed by its release (a press on frame 14 is ignored).
 	[Fact]
 	public void DialogBox_ControllerCancelNeedsPressThenReleaseAfter15Frames()
 	{
@@ -62,7 +62,7 @@ public class UITests : SceneTest
 		Assert.Null(BasicDialogBoxManager.activeDialogBox);
 	}
 
-	// Job 11: without cancel, OK is selected, a cancel release is ignored and submit gives OK.
+	// Without cancel, OK is selected, a cancel release is ignored and submit gives OK.
 	[Fact]
 	public void DialogBox_WithoutCancelSelectsOKAndIgnoresControllerCancel()
 	{
@@ -82,7 +82,7 @@ public class UITests : SceneTest
 		Assert.True(box == null);
 	}
 
-	// Job 11: mouse UI until a submit/cancel press; keyboard or controller sprites by the last input.
+	// Mouse UI until a submit/cancel press; keyboard or controller sprites by the last input.
 	[Fact]
 	public void DialogBox_ButtonsFollowInputType()
 	{
@@ -107,7 +107,7 @@ public class UITests : SceneTest
 		Assert.False(box.m_UIForControllers.activeSelf);
 	}
 
-	// Job 11: the test component's box stays open (no auto-close) and logs clicks; a second box is refused.
+	// The test component's box stays open (no auto-close) and logs clicks; a second box is refused.
 	[Fact]
 	public void DialogBox_TestComponentLogsClicksAndSecondBoxIsRefused()
 	{
@@ -129,7 +129,7 @@ public class UITests : SceneTest
 		Assert.Same(box, BasicDialogBoxManager.activeDialogBox);
 	}
 
-	// Job 12: the debugger shows the running fade's type and alpha each frame.
+	// The debugger shows the running fade's type and alpha each frame.
 	[Fact]
 	public void BlackFadeDebugger_ShowsFadeTypeAndAlpha()
 	{
@@ -150,7 +150,7 @@ public class UITests : SceneTest
 		Assert.Equal("1", debugger.m_txtBlackFadeAlpha.text);
 	}
 
-	// Job 13: text clears once its duration has passed in unscaled time, in FixedUpdate or Update as chosen.
+	// Text clears once its duration has passed in unscaled time, in FixedUpdate or Update as chosen.
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -169,7 +169,7 @@ public class UITests : SceneTest
 		Assert.Equal("", printer.m_myHUDText.text);
 	}
 
-	// Job 13 mistake: without a Text the printer disables itself.
+	// Without a Text the printer disables itself.
 	[Fact]
 	public void DebugText_WithoutTextIsDisabled()
 	{
@@ -180,7 +180,7 @@ public class UITests : SceneTest
 		Assert.Empty(Debug.Errors);
 	}
 
-	// Job 14: the box's fonts and sizes follow the language (English fills empty slots); the check logs mismatches.
+	// The box's fonts and sizes follow the language (English fills empty slots); the check logs mismatches.
 	[Theory]
 	[InlineData(eLanguages.Japanese, "Font_Japanese", 20, new[] { "Warning Font No Match - setNum 1 index 0", "Warning Font No Match - setNum 1 index 1", "Warning Font No Match - setNum 1 index 2", "Warning SIZE No Match - setNum 1 index 0", "Warning SIZE No Match - setNum 1 index 1" })]
 	[InlineData(eLanguages.Chinsese, "Font_English", 20, new[] { "Warning SIZE No Match - setNum 1 index 0", "Warning SIZE No Match - setNum 1 index 1" })]
@@ -199,7 +199,7 @@ public class UITests : SceneTest
 		Assert.Equal(mismatches, Debug.Errors);
 	}
 
-	// Job 15: with the cheat on, the rate and vsync mark show, coloured by rate.
+	// With the cheat on, the rate and vsync mark show, coloured by rate.
 	[Theory]
 	[InlineData(0.02f, 1, "50.00 FPSv", 0f, 1f)]
 	[InlineData(0.05f, 0, "20.00 FPSn", 1f, 0.921568632f)]
@@ -217,7 +217,7 @@ public class UITests : SceneTest
 		Assert.Equal(green, display.color.g);
 	}
 
-	// Job 15: with the cheat off the text is hidden.
+	// With the cheat off the text is hidden.
 	[Fact]
 	public void FrameRate_OffHidesText()
 	{
@@ -230,7 +230,7 @@ public class UITests : SceneTest
 		Assert.False(hudManager.m_frameRateDisplay.enabled);
 	}
 
-	// Job 15 mistake: without the HUD's frame rate text the display disables itself.
+	// Without the HUD's frame rate text the display disables itself.
 	[Fact]
 	public void FrameRate_WithoutHudTextIsDisabled()
 	{
@@ -248,7 +248,7 @@ public class UITests : SceneTest
 		return new InventoryElement { m_text = row.AddComponent<Text>(), m_image = new GameObject("Icon").AddComponent<Image>(), m_equipIcon = new GameObject("Equip").AddComponent<Image>() };
 	}
 
-	// Job 16: name with (xN) for a stack, sprite, colour and equip icon; SetColor; Clear.
+	// Name with (xN) for a stack, sprite, colour and equip icon; SetColor; Clear.
 	[Fact]
 	public void InventoryRow_ShowsObjectAndClears()
 	{
@@ -272,7 +272,7 @@ public class UITests : SceneTest
 		Assert.Null(row.m_image.sprite);
 	}
 
-	// Job 16: a gun shows its own ammo type's count, singular only for 1, never the slot quantity.
+	// A gun shows its own ammo type's count, singular only for 1, never the slot quantity.
 	[Theory]
 	[InlineData(eGunAmmoTypes.RifleBullets, eInventoryObjectName.Rifle, 1, "Rifle (1 BULLET)")]
 	[InlineData(eGunAmmoTypes.ShotgunShells, eInventoryObjectName.Shotgun, 0, "Shotgun (0 SHELLS)")]

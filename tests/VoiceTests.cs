@@ -12,7 +12,6 @@ using static eConversationState;
 using static eGiveObjectState;
 using static ePreacherMorality;
 
-// Jobs 1-9 and 27 of jobs.md.
 public class VoiceTests : SceneTest
 {
 	static readonly Vector3 s_near = new Vector3(3f, 0f, 2f), s_far = new Vector3(30f, 0f, 30f);
@@ -83,7 +82,6 @@ public class VoiceTests : SceneTest
 		return offered;
 	}
 
-	// Job 1
 	[Fact]
 	public void TalkToNpc_FirstMeeting_EndsWhenPlayerWalksAway()
 	{
@@ -126,7 +124,6 @@ public class VoiceTests : SceneTest
 		Assert.Single(Debug.Logs, l => l.StartsWith("Character met"));
 	}
 
-	// Job 2
 	[Fact]
 	public void GiveObject_NoteShownThenRockTaken_InOrder()
 	{
@@ -173,7 +170,6 @@ public class VoiceTests : SceneTest
 		Assert.True(moralitySystem.m_inEndingTitles);
 	}
 
-	// Job 3
 	[Fact]
 	public void FollowChatter_ShuffledClipsEachOncePerCycle()
 	{
@@ -202,7 +198,6 @@ public class VoiceTests : SceneTest
 		Assert.InRange(m_times[3] - m_times[2], 7f, 12.3f);
 	}
 
-	// Job 4
 	[Fact]
 	public void PASpecialLine_QueuedWithTags_PlayedByPA_HistoryRecorded()
 	{
@@ -254,7 +249,6 @@ public class VoiceTests : SceneTest
 		Assert.Equal(modifier, paVoice.GetDialogDelayModifier());
 	}
 
-	// Job 5
 	[Fact]
 	public void PAVoiceOff_ObjectNearbyCutsLineWithStatic_ReturnsAfterDelay()
 	{
@@ -313,7 +307,6 @@ public class VoiceTests : SceneTest
 		Assert.Equal(Running, PAState);
 	}
 
-	// Job 6
 	[Fact]
 	public void PlayVoiceLines_NpcSaysCoreLinesInOrderWithDelays_AndWraps()
 	{
@@ -426,7 +419,6 @@ public class VoiceTests : SceneTest
 		Assert.Null(paVoice.mv_specialLineOfDialog);
 	}
 
-	// Job 7
 	[Fact]
 	public void DisplayText_ShowsTenSeconds_EndsWithSpokeAndClears()
 	{
@@ -455,7 +447,6 @@ public class VoiceTests : SceneTest
 		Assert.Equal(Spoke, npcVoice.mv_conversationState);
 	}
 
-	// Job 8
 	[Fact]
 	public void ChangeAIState_AppliesEachSetting()
 	{
@@ -484,7 +475,6 @@ public class VoiceTests : SceneTest
 		Assert.Empty(Debug.Errors);
 	}
 
-	// Job 9
 	[Theory]
 	[InlineData(false, true, false, Success)]
 	[InlineData(false, false, true, Failure)]
@@ -499,7 +489,6 @@ public class VoiceTests : SceneTest
 		Assert.Equal(expected, tree.ExecutionStatus);
 	}
 
-	// Job 27
 	[Fact]
 	public void GizmoArrows_SelectedNpcPointsToItsTwoScripts()
 	{
