@@ -888,7 +888,7 @@ public class PlayerMovement : MonoBehaviour, ISaveDataContainer {
 		// OR create the prop
 		else if (m_carriedBodyPropPrefab != null) {
 			Transform jointToAttachTo = m_animator.GetBoneTransform(m_carriedBodyJoint);
-			mv_carriedBodyProp = GameObject.Instantiate(m_carriedBodyPropPrefab, jointToAttachTo.transform.position + (transform.forward * m_carriedBodyForwardOffset) + (transform.right * m_carriedBodyRightOffset) + (transform.up * m_carriedBodyUpOffset), transform.rotation) as GameObject;
+			mv_carriedBodyProp = GameObject.Instantiate(m_carriedBodyPropPrefab, jointToAttachTo.transform.position + (transform.forward * m_carriedBodyForwardOffset) + (transform.right * m_carriedBodyRightOffset) + (transform.up * m_carriedBodyUpOffset), transform.rotation);
 			mv_carriedBodyProp.transform.parent = jointToAttachTo;
 			mv_carriedBodyProp.transform.RotateAround(mv_carriedBodyProp.transform.position, mv_carriedBodyProp.transform.right, -20f);
 		}

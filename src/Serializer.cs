@@ -89,7 +89,7 @@ public class Serializer
       string json = (string)(object)serializedData;
       try
       {
-        retVal = (T)(object)JsonUtility.FromJson<T>(json);
+        retVal = JsonUtility.FromJson<T>(json);
       }
       catch (Exception e)
       {
