@@ -133,14 +133,14 @@ public class BTVoiceManager : MonoBehaviour,ISaveDataContainer
 
     void Awake()
     {
-        GameObject centralManager = GameObject.FindGameObjectWithTag("CentralSystems");
-        m_clock = centralManager.GetComponent<PPClock>();
+        GameObject centralSystems = GameObject.FindGameObjectWithTag("CentralSystems");
+        m_clock = centralSystems.GetComponent<PPClock>();
         m_moralitySystem = GameObject.FindGameObjectWithTag("CentralSystems").GetComponent<MoralitySystem>();
         m_cameraMovement = Camera.main.gameObject.GetComponent<CameraMovement>();
-        m_strings = centralManager.GetComponent<PPStrings>();
-        m_centralManager = centralManager.GetComponent<CentralManager>();
-        m_alarmSystem = centralManager.GetComponent<AlarmSystem>();
-        m_achievementsManager = centralManager.GetComponent<PPAchievementsManager>();
+        m_strings = centralSystems.GetComponent<PPStrings>();
+        m_centralManager = centralSystems.GetComponent<CentralManager>();
+        m_alarmSystem = centralSystems.GetComponent<AlarmSystem>();
+        m_achievementsManager = centralSystems.GetComponent<PPAchievementsManager>();
 
         mv_convChoiceBankValid = new bool[6];
         for (int i = 0; i < mv_convChoiceBankValid.Length; i++)

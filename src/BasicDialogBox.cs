@@ -79,10 +79,10 @@ public class BasicDialogBox : MonoBehaviour
 
     private void UpdateButtonsFromControllerType()
     {
-      bool isController = m_UIInput.IsUsingKeyboardOrController();
-      m_UIForControllers.SetActive(isController);
-      m_UIForMouse.SetActive(!isController);
-      if (isController)
+      bool isKeyboardOrController = m_UIInput.IsUsingKeyboardOrController();
+      m_UIForControllers.SetActive(isKeyboardOrController);
+      m_UIForMouse.SetActive(!isKeyboardOrController);
+      if (isKeyboardOrController)
       {
         if (m_gameInput.IsUsingAController())
         {

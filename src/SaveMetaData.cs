@@ -107,9 +107,9 @@ public class SaveMetaData
     if (playerSetup != null)
     {
       string genderString = ((int)playerSetup.mv_gender).ToString();
-      KeyValuePair<string, string> scenarioPair
+      KeyValuePair<string, string> genderPair
           = new KeyValuePair<string, string>(SaveMetaData.PLAYERGENDER_KEY, genderString);
-      m_metaData.Add(scenarioPair);
+      m_metaData.Add(genderPair);
       
       string skinShadeString = ((int)playerSetup.mv_skinShade).ToString();
       KeyValuePair<string, string> skinShadePair
