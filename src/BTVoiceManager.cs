@@ -340,7 +340,7 @@ public class BTVoiceManager : MonoBehaviour,ISaveDataContainer
                 int gamesSinceLastPlayed = -1;
                 if ( m_savedSettings.mv_dialogSetLastPlayed[mv_currentSpecialDialogSet] != -1)
                 {//not a new game - it has been played
-                    // Subtracts the number of games started, and then one more, because the
+                    // Takes the game it was last played in from the games-started count, and then one more, because the
                     // started-games counter moves up only on returning to the menu. For example,
                     // last played in game 5 with the counter now at 7 gives 7 - 5 - 1 = 1 game
                     // since.
@@ -433,7 +433,7 @@ public class BTVoiceManager : MonoBehaviour,ISaveDataContainer
         if (mv_canReceiveObjectsNow)
         {
             // When guns are wanted but the player holds none, the gun request is marked as done,
-            // and receiving is shut off for this check.
+            // and receiving stays shut off for later checks; this one still goes on to the options below.
             if (m_desireAllGuns && mv_gunGiveState == eGiveObjectState.NotGiven)
             {
                 if (!m_playerInventory.HasAnyGun())
@@ -602,11 +602,11 @@ public class BTVoiceManager : MonoBehaviour,ISaveDataContainer
         {
             if (randomizeWhileAdding)//inserting random instead of adding done in objective sets and pa calls
             {
-                // Range with an int upper bound equal to Count also allows inserting at the end.
+                // The int Range leaves out its upper bound, so a clip is never inserted after the last one.
                 randomIndex = RandomPP.Range(0, dialogList.Count);//randomize order while adding
                 dialogList.Insert(randomIndex, arrayOfClips[i]);
 
-                // Inserting at or before the caller's read position pushes the not-yet-read items
+                // Inserting before the caller's read position pushes the not-yet-read items
                 // back by one. The index moves up so it still points at the same clip. For
                 // example, with currentIndex 3, an insert at 1 makes it 4.
                 if (randomIndex < currentIndex)
@@ -783,8 +783,7 @@ public class BTVoiceManager : MonoBehaviour,ISaveDataContainer
 
 	public void StopTalking(bool resetBehavior = true, bool interruptAudio = true)
 	{
-        // The stop-talking script fires only when a player conversation was actually running, not
-        // when StopTalking is called from Update or an ending.
+        // The stop-talking script fires only when a player conversation was actually running.
         if (mv_currentlyTalkingToPlayer)
         {
             if (m_scriptOnStopTalking != null)

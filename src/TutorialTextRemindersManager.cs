@@ -29,7 +29,7 @@ public class TutorialTextRemindersManager : MonoBehaviour, ISaveDataContainer
 	private TobiiManager m_tobiiManager;
 
 	/// <summary>
-	/// References here come from CentralSystems, but m_debugCheats and m_savedSettings are only set
+	/// References here come from CentralSystems (the HUD manager from UISystem), but m_debugCheats and m_savedSettings are only set
 	/// in Start, so DoTutorialText and the Show methods need Start to have run.
 	/// </summary>
 	void Awake()
